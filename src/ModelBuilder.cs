@@ -4,10 +4,7 @@ namespace EvveLix
     using GeoScene.Engine;
     using GeoScene.Globe;
 
-    /// <summary>
-    /// Base of the builders. A host creates one on its target data source and calls build with a
-    /// source layer.
-    /// </summary>
+    // A host creates a builder on its target data source and calls build with a source layer.
     public abstract class ModelBuilder
     {
         protected GSODataSource ds;
@@ -21,11 +18,7 @@ namespace EvveLix
         public bool build(GSOLayer layer, EnumUpdateMode updateMode, EnumBuildMode buildMode, BaseParam param)
         {
             this.layer = layer;
-            if (!validate(layer))
-            {
-                return false;
-            }
-            return doBuild(updateMode, buildMode, param);
+            return validate(layer) && doBuild(updateMode, buildMode, param);
         }
 
         public abstract bool doBuild(EnumUpdateMode updateMode, EnumBuildMode buildMode, BaseParam param);

@@ -4,9 +4,7 @@ namespace EvveLix
     using System;
     using System.Data;
 
-    /// <summary>
-    /// Runs SQL on the Oracle database that the ORACLE_CONNECTION setting names.
-    /// </summary>
+    // Runs SQL on the Oracle database that the ORACLE_CONNECTION setting names.
     public static class OracleUtils
     {
         public static string ConnectionString = Environment.GetEnvironmentVariable("ORACLE_CONNECTION");
@@ -26,9 +24,7 @@ namespace EvveLix
             using (OracleConnection connection = new OracleConnection(connectionString))
             {
                 connection.Open();
-                OracleCommand cmd = new OracleCommand(cmdText, connection);
-                cmd.CommandType = cmdType;
-                return run(cmd);
+                return run(new OracleCommand(cmdText, connection) { CommandType = cmdType });
             }
         }
     }

@@ -1,5 +1,5 @@
-// Stand-in for the GeoScene globe SDK, a proprietary 3D engine that no registry serves: only the
-// members that this project calls. Feature datasets are held in memory and nothing is rendered.
+// Stand-in for the GeoScene globe SDK, which no registry serves: only the members that this project
+// calls. Feature datasets are held in memory; nothing is rendered.
 namespace GeoScene.Data
 {
     using GeoScene.Engine;
@@ -11,8 +11,7 @@ namespace GeoScene.Data
 
         public GSOFeatureDataset GetDatasetByName(string name)
         {
-            GSOFeatureDataset dataset;
-            datasets.TryGetValue(name, out dataset);
+            datasets.TryGetValue(name, out GSOFeatureDataset dataset);
             return dataset;
         }
 
@@ -25,12 +24,11 @@ namespace GeoScene.Data
     public class GSOFeatureDataset
     {
         internal GSOFeatures features = new GSOFeatures();
-
-        public List<string> FieldNames { get; } = new List<string>();
+        public List<string> FieldNames = new List<string>();
 
         public GSOFeature CreateFeature()
         {
-            return new GSOFeature(FieldNames);
+            return new GSOFeature(this);
         }
 
         public void AddFeature(GSOFeature feature)
@@ -63,6 +61,7 @@ namespace GeoScene.Data
 
 namespace GeoScene.Engine
 {
+    using GeoScene.Data;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
@@ -70,24 +69,19 @@ namespace GeoScene.Engine
     public class GSOFeature
     {
         private Dictionary<string, object> values = new Dictionary<string, object>();
+        public List<string> FieldNames;
+        public int ID;
+        public string Name;
+        public GSOGeometry Geometry;
 
-        internal GSOFeature(List<string> fieldNames)
+        internal GSOFeature(GSOFeatureDataset dataset)
         {
-            fieldNames.ForEach(name => values[name] = null);
-        }
-
-        public int ID { get; set; }
-        public string Name { get; set; }
-        public GSOGeometry Geometry { get; set; }
-        public IEnumerable<string> FieldNames
-        {
-            get { return values.Keys; }
+            FieldNames = dataset.FieldNames;
         }
 
         public object GetValue(string name)
         {
-            object value;
-            values.TryGetValue(name, out value);
+            values.TryGetValue(name, out object value);
             return value;
         }
 
@@ -96,15 +90,12 @@ namespace GeoScene.Engine
             return Convert.ToString(GetValue(name));
         }
 
-        // A feature holds the fields of its dataset only: a value of another field is not set.
-        public bool SetValue(string name, object value)
+        public void SetValue(string name, object value)
         {
-            if (!values.ContainsKey(name))
+            if (FieldNames.Contains(name))
             {
-                return false;
+                values[name] = value;
             }
-            values[name] = value;
-            return true;
         }
     }
 
@@ -124,17 +115,15 @@ namespace GeoScene.Engine
 
     public abstract class GSOGeometry
     {
-        public EnumAltitudeMode AltitudeMode { get; set; }
-        public GSOLineStyle3D Style { get; set; }
+        public EnumAltitudeMode AltitudeMode;
+        public GSOLineStyle3D Style;
 
         public abstract GSOGeometry Clone();
     }
 
     public struct GSOPoint3d
     {
-        public double X;
-        public double Y;
-        public double Z;
+        public double X, Y, Z;
     }
 
     public class GSOPoint3ds : List<GSOPoint3d>
@@ -163,8 +152,7 @@ namespace GeoScene.Engine
             return copy;
         }
 
-        // The length along great circles of a sphere of the given radius, X and Y in degrees;
-        // unless Z is ignored, each segment's height difference is added as on a plane.
+        // The length on a sphere of the given radius, X and Y in degrees; Z is ignored.
         public double GetSpaceLength(bool ignoreZ, double radius)
         {
             double length = 0;
@@ -172,11 +160,9 @@ namespace GeoScene.Engine
             {
                 for (int i = 1; i < part.Count; i++)
                 {
-                    GSOPoint3d a = part[i - 1], b = part[i];
-                    double lat1 = a.Y * Math.PI / 180, lat2 = b.Y * Math.PI / 180;
-                    double h = Math.Pow(Math.Sin((lat2 - lat1) / 2), 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Pow(Math.Sin((b.X - a.X) * Math.PI / 360), 2);
-                    double d = 2 * radius * Math.Asin(Math.Sqrt(h));
-                    length += ignoreZ ? d : Math.Sqrt(d * d + (b.Z - a.Z) * (b.Z - a.Z));
+                    double lat1 = part[i - 1].Y * Math.PI / 180, lat2 = part[i].Y * Math.PI / 180;
+                    double h = Math.Pow(Math.Sin((lat2 - lat1) / 2), 2) + Math.Cos(lat1) * Math.Cos(lat2) * Math.Pow(Math.Sin((part[i].X - part[i - 1].X) * Math.PI / 360), 2);
+                    length += 2 * radius * Math.Asin(Math.Sqrt(h));
                 }
             }
             return length;
@@ -185,14 +171,14 @@ namespace GeoScene.Engine
 
     public class GSOLineStyle3D
     {
-        public Color LineColor { get; set; }
+        public Color LineColor;
     }
 
     public class GSOPipeLineStyle3D : GSOLineStyle3D
     {
-        public int Slice { get; set; }
-        public double CornerSliceAngle { get; set; }
-        public double Radius { get; set; }
+        public int Slice;
+        public double CornerSliceAngle;
+        public double Radius;
     }
 }
 
@@ -201,23 +187,18 @@ namespace GeoScene.Globe
     using GeoScene.Data;
     using GeoScene.Engine;
 
-    /// <summary>
-    /// A layer of the globe, showing a feature dataset.
-    /// </summary>
     public class GSOLayer
     {
+        public GSOFeatureDataset Dataset;
+
         public GSOLayer(GSOFeatureDataset dataset)
         {
             Dataset = dataset;
         }
 
-        public GSOFeatureDataset Dataset { get; private set; }
-
         public GSOFeatures GetAllFeatures(bool all)
         {
-            GSOFeatures features = new GSOFeatures();
-            features.AddRange(Dataset.features);
-            return features;
+            return Dataset.features;
         }
     }
 }

@@ -1,6 +1,5 @@
-// Stand-in for Oracle's ODP.NET client and an Oracle server, which can't be had here: only the
-// members that OracleUtils calls. Each command goes unchanged to a MariaDB server in Oracle mode
-// (stubs/oracle.sh starts it) through MySqlConnector.
+// Stand-in for ODP.NET and an Oracle server, which can't be had here: the members that OracleUtils
+// calls hand each command to MariaDB in Oracle mode (oracle.sh) through MySqlConnector.
 namespace Oracle.ManagedDataAccess.Client
 {
     using MySqlConnector;
