@@ -6,6 +6,7 @@ namespace EvveLix
     using System;
     using System.Data;
     using System.Drawing;
+    using System.Globalization;
 
     /// <summary>
     /// Builds 3D pipe features for fibre cables and keeps a matching alarm_device row for each one
@@ -113,7 +114,7 @@ namespace EvveLix
                 // DEVNAME is the type name followed by the device code, e.g. type "GX" and code
                 // "001" give "GX001". Height and location fields are written as 0.
                 string insertsql = "Insert into alarm_device (DBID,ACTIVE,DEVCODE,DEVNAME,FACTORY,INSTALLDATE,GAOCHENG,HEIGHT,LATITUDE,LONGTITUDE,DEVICETYPE_ID,ACCEPTPERSON_ID) values (SEQ_DEVICE_ID.NEXTVAL, 1, '"
-                    + devCode.Replace("'", "''") + "', '" + (typeName + devCode).Replace("'", "''") + "', '示例厂商', to_date('" + DateTime.Now.ToString() + "','yyyy/MM/dd hh24:mi::ss'), 0, 0, 0, 0, "
+                    + devCode.Replace("'", "''") + "', '" + (typeName + devCode).Replace("'", "''") + "', '示例厂商', to_date('" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture) + "','yyyy/MM/dd hh24:mi::ss'), 0, 0, 0, 0, "
                     + typeid + ", " + personid + ")";
                 OracleUtils.ExecuteNonQuery(OracleUtils.ConnectionString, CommandType.Text, insertsql);
             }
@@ -154,11 +155,10 @@ namespace EvveLix
             }
             int personid = int.Parse(personID.ToString());
             // The update is keyed on devcode alone. If no row matches, nothing changes and the
-            // method still returns true.
+            // method returns false.
             string updatesql = "update alarm_device set FACTORY='" + tunnel.Replace("'", "''") + "', DEVICETYPE_ID='" + typeid + "', DEVNAME='" + (typeName + devCode).Replace("'", "''") + "' , ACCEPTPERSON_ID='" + personid
                 + "' where devcode='" + devCode.Replace("'", "''") + "'";
-            OracleUtils.ExecuteNonQuery(OracleUtils.ConnectionString, CommandType.Text, updatesql);
-            return true;
+            return OracleUtils.ExecuteNonQuery(OracleUtils.ConnectionString, CommandType.Text, updatesql) > 0;
         }
 
         private GSOLineStyle3D getPipeLineStyle(LineParam lineParam, GSOFeature f, double radius)

@@ -44,7 +44,6 @@ namespace GeoScene.Data
             return found;
         }
 
-        // Held in memory: there is nothing to open, write or close.
         public void Open()
         {
         }

@@ -6,6 +6,7 @@ namespace EvveLix
     using MySqlConnector;
     using System;
     using System.Drawing;
+    using System.Globalization;
     using System.IO;
     using System.Text.Json;
     using Xunit;
@@ -42,6 +43,7 @@ namespace EvveLix
         [Fact]
         public void NewCablesBecomePipesWithARow()
         {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             GSOFeature feature = Assert.Single(Build(EnumBuildMode.Alititude, "N1,GX,张三,R1,120.01"));
             GSOGeoPolyline3D line = (GSOGeoPolyline3D)feature.Geometry;
             GSOPipeLineStyle3D style = (GSOPipeLineStyle3D)line.Style;
@@ -65,9 +67,10 @@ namespace EvveLix
             StringWriter log = new StringWriter();
             Console.SetError(log);
             GSOFeatures features = Build(EnumBuildMode.Alititude, "S1,GX,张三,R1,", "S2,GX,张三,R1,120", "S3,XX,张三,R1,120.01", "S4,GX,,R1,120.01", "S5,GX,王五,R1,120.01");
+            Build(EnumBuildMode.Alititude, "S5,GX,张三,R1,120.01");
             Assert.Equal(new[] { "S3", "S4", "S5" }, features.ConvertAll(f => f.Name));
             Assert.All(features, f => Assert.Null(Row(f.Name)));
-            Assert.Equal(5, log.ToString().Split('\n').Length - 1);
+            Assert.Equal(6, log.ToString().Split('\n').Length - 1);
         }
     }
 }
