@@ -17,7 +17,7 @@ namespace EvveLix
         /// <summary>
         /// Every cable is built with the same 0.1 pipe radius, whatever its attributes.
         /// </summary>
-        private static double diameter = 0.1;
+        private static double radius = 0.1;
 
         public GXBuilder(GSODataSource ds) : base(ds)
         {
@@ -49,7 +49,6 @@ namespace EvveLix
                 else
                 {
                     GSOFeature feature2 = dataset.CreateFeature();
-                    double radius = diameter;
                     feature2.Geometry = this.updateGemotry(feature, param2, radius, buildMode);
                     feature2.Geometry.Style = this.getPipeLineStyle(param2, feature, radius);
                     feature2.Name = feature.GetFieldAsString(param2.uniqueIdFieldName);
