@@ -25,14 +25,14 @@ namespace EvveLix
 
         public override bool doBuild(EnumUpdateMode updateMode, EnumBuildMode buildMode, BaseParam param)
         {
-            LineParam param2 = param as LineParam;
-            GSOFeatureDataset dataset = ds.GetDatasetByName(param2.layerName) as GSOFeatureDataset;
+            LineParam lineParam = param as LineParam;
+            GSOFeatureDataset dataset = ds.GetDatasetByName(lineParam.layerName) as GSOFeatureDataset;
 
             if (dataset == null)
             {
                 // A missing target dataset is created, so the loop below always has a dataset to
                 // write to.
-                dataset = this.CreateDBFeatureDataset(layer, param2.layerName);
+                dataset = this.CreateDBFeatureDataset(layer, lineParam.layerName);
             }
             dataset.Open();
             GSOFeatures allFeatures = layer.GetAllFeatures(true);
@@ -49,9 +49,9 @@ namespace EvveLix
                 else
                 {
                     GSOFeature feature2 = dataset.CreateFeature();
-                    feature2.Geometry = this.updateGemotry(feature, param2, radius, buildMode);
-                    feature2.Geometry.Style = this.getPipeLineStyle(param2, feature, radius);
-                    feature2.Name = feature.GetFieldAsString(param2.uniqueIdFieldName);
+                    feature2.Geometry = this.updateGemotry(feature, lineParam, radius, buildMode);
+                    feature2.Geometry.Style = this.getPipeLineStyle(lineParam, feature, radius);
+                    feature2.Name = feature.GetFieldAsString(lineParam.uniqueIdFieldName);
                     setFeatureValueByShapeFeature(feature, feature2);
                     // Cables are matched by name, taken from the unique-id field, so a cable
                     // already in the dataset is updated in place and the freshly created feature2
