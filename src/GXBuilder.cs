@@ -182,16 +182,16 @@ namespace EvveLix
             {
                 return null;
             }
-            GSOPoint3ds rhs = new GSOPoint3ds();
+            GSOPoint3ds points = new GSOPoint3ds();
             for (int i = 0; i < geometry[0].Count; i++)
             {
-                GSOPoint3d gsod = geometry[0][i];
+                GSOPoint3d point = geometry[0][i];
                 // Every vertex is flattened to Z = 0, so height comes only from the altitude mode.
                 // Only the first part, geometry[0], is kept.
-                gsod.Z = 0;
-                rhs.Add(gsod);
+                point.Z = 0;
+                points.Add(point);
             }
-            geometry[0] = rhs;
+            geometry[0] = points;
             return geometry;
         }
 
